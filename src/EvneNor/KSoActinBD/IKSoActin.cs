@@ -8,7 +8,7 @@ namespace KSoActinBD
     [GuidAttribute("9BF6EE1A-D13D-40A5-9C8A-8CC8BDFD4D35")]
     public interface IKSoActin
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string direccion, string nombreEndpoint);
         #region ImplementacionIIQProg
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);

@@ -17,21 +17,21 @@ namespace KSoActinBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_direccion;
+        private string g_nombreEndpoint;
 
         #region Server
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_direccion, g_nombreEndpoint);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) throw new COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string direccion, string nombreEndpoint)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new ServiceWrapper<IKSoActinWCF>(@valueA, valueB).Channel;
+            g_direccion = direccion;
+            g_nombreEndpoint = nombreEndpoint;
+            com = new ServiceWrapper<IKSoActinWCF>(direccion, nombreEndpoint).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
