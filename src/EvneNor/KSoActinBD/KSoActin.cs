@@ -51,18 +51,18 @@ namespace KSoActinBD
         #region Implementation of Midas.IAppServer
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref Object OwnerData)
         {
-            object var;
+            object resultado;
             try
             {
-                var = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (var == null)
+                resultado = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (resultado == null)
                     return DBNull.Value;
                 else
-                    return var;
+                    return resultado;
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
-            catch (CommunicationException) { InicializaServer(); var = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData); if (var == null) return DBNull.Value; else return var; }
-            catch (TimeoutException) { InicializaServer(); var = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData); if (var == null) return DBNull.Value; else return var; }
+            catch (CommunicationException) { InicializaServer(); resultado = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData); if (resultado == null) return DBNull.Value; else return resultado; }
+            catch (TimeoutException) { InicializaServer(); resultado = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData); if (resultado == null) return DBNull.Value; else return resultado; }
             catch (Exception ex) { throw new COMException(ex.GetType().FullName + ex.Message); }
         }
 
@@ -72,16 +72,16 @@ namespace KSoActinBD
             if (Params is DBNull) Params = "";
             object[] retorno;
             if (Params is object[] && !(Params is DBNull)) retorno = (object[])Params; else retorno = new object[] { Params };
-            object var;
+            object resultado;
             try
             {
-                object popo = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref retorno, ref OwnerData);
+                resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref retorno, ref OwnerData);
                 Params = "";
-                return popo;
+                return resultado;
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
-            catch (CommunicationException) { InicializaServer(); var = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref retorno, ref OwnerData); Params = ""; return var; }
-            catch (TimeoutException) { InicializaServer(); var = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref retorno, ref OwnerData); Params = ""; return var; }
+            catch (CommunicationException) { InicializaServer(); resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref retorno, ref OwnerData); Params = ""; return resultado; }
+            catch (TimeoutException) { InicializaServer(); resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref retorno, ref OwnerData); Params = ""; return resultado; }
             catch (Exception ex) { throw new COMException(ex.GetType().FullName + ex.Message); }
         }
 
