@@ -71,7 +71,7 @@ namespace KSoActinBD
             if (CommandText == null) CommandText = "";
             if (Params is DBNull) Params = "";
             object[] retorno;
-            if (Params is object[] && !(Params is DBNull)) retorno = (object[])Params; else retorno = new object[] { Params };
+            if (Params is object[]) retorno = (object[])Params; else retorno = new object[] { Params };
             object resultado;
             try
             {
@@ -156,9 +156,8 @@ namespace KSoActinBD
             try
             {
                 g_data_in = p_data_in;
-                object[] retorno = (object[])p_data_in;
                 object[] dataOut;
-                int retVal = com.ProgramLogin(retorno, out dataOut, out p_txtError);
+                int retVal = com.ProgramLogin((object[])p_data_in, out dataOut, out p_txtError);
                 p_data_out = dataOut;
                 return retVal;
             }
@@ -229,8 +228,7 @@ namespace KSoActinBD
             try
             {
                 object[] rIn = (object[])pDataIN;
-                int retVal = com.GenerarRMT(rIn);
-                return retVal;
+                return com.GenerarRMT(rIn);
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
             catch (CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
